@@ -951,10 +951,10 @@ namespace JianYingSRT
         }
 
         /// <summary>
-        /// Types the text at the selection and converts the selected range from Simplified to
-        /// Traditional. It then selects the whole active document and returns all of its text, so
-        /// the result covers everything typed into that document so far. Nulling the parameters
-        /// only clears the local copies.
+        /// Types the text over the selection, which the previous call left as the whole document,
+        /// and converts it from Simplified to Traditional. It then selects the whole active
+        /// document and returns its text, so the result is this text alone. Nulling the
+        /// parameters only clears the local copies.
         /// </summary>
         public static string CHSToCHT(string src, Microsoft.Office.Interop.Word._Application appWord, Microsoft.Office.Interop.Word.Document doc)
         {
