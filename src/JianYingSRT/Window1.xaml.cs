@@ -78,6 +78,8 @@ namespace JianYingSRT
 
         private void Window_Closed(object sender, System.EventArgs e)
         {
+            // A window closed before the countdown ends must not be confirmed again by a later tick.
+            timerFS.Stop();
         }
 
         private void Window_ContentRendered(object sender, System.EventArgs e)
@@ -125,6 +127,11 @@ namespace JianYingSRT
                 Thread.Sleep(200);
                 this.Dispatcher.Invoke(new Action(() =>
                 {
+                    // A countdown cancelled or closed while this tick slept confirms nothing.
+                    if (!timerFS.Enabled)
+                    {
+                        return;
+                    }
                     // Stopping inside the same UI call keeps a later tick from confirming a second
                     // time.
                     Button_Click(null, null);
