@@ -159,13 +159,13 @@ namespace JianYingSRT
             string jsonFilePath = "";
 
             // root_meta_info.json takes precedence over root_draft_meta_info.json. Both are looked
-            // up directly under the draft folder, which must end with a separator.
-            if (File.Exists(strPath + "root_meta_info.json"))
+            // up directly under the draft folder, with or without a trailing separator.
+            if (File.Exists(Path.Combine(strPath, "root_meta_info.json")))
             {
-                jsonFilePath = strPath + "root_meta_info.json";
-            }else if(File.Exists(strPath + "root_draft_meta_info.json"))
+                jsonFilePath = Path.Combine(strPath, "root_meta_info.json");
+            }else if(File.Exists(Path.Combine(strPath, "root_draft_meta_info.json")))
             {
-                jsonFilePath = strPath + "root_draft_meta_info.json";
+                jsonFilePath = Path.Combine(strPath, "root_draft_meta_info.json");
             }
 
             if (jsonFilePath != "")
@@ -858,7 +858,13 @@ namespace JianYingSRT
 
                         doc = appWord.Documents.Add(ref missing, ref missing, ref missing, true);
                     }
-                    catch { }
+                    catch
+                    {
+                        object Nothing = 0, missing = Type.Missing;
+                        appWord?.Quit(ref Nothing, ref missing, ref missing);
+                        System.Windows.MessageBox.Show("无法启动 Word，字幕没有转换！！", "警告");
+                        return;
+                    }
                 }
 
                 PBar01.Dispatcher.Invoke(
@@ -874,6 +880,8 @@ namespace JianYingSRT
                 }
                 catch
                 {
+                    object Nothing = 0, missing = Type.Missing;
+                    appWord?.Quit(ref Nothing, ref missing, ref missing);
                     System.Windows.MessageBox.Show("文件解析错误！！", "警告");
                     return;
                 }
