@@ -324,7 +324,10 @@ namespace JianYingSRT
 
         private void converFY_Click(object sender, RoutedEventArgs e)
         {
-            FanyiBaidu();
+            // Translation runs on a background thread so the requests and pauses do not block the
+            // window. FanyiBaidu reads the selection through the Dispatcher.
+            Thread thread = new Thread(new ThreadStart(FanyiBaidu));
+            thread.Start();
 
         }
 
@@ -1113,8 +1116,8 @@ namespace JianYingSRT
                         // but it is URL-encoded in the request itself.
                         string sign_1 = EncryptString(appid_1 + q + salt_1 + key);
 
-                        var url = "http://api.fanyi.baidu.com/api/trans/vip/translate?"
-                            + "q=" + HttpUtility.UrlEncode(q)
+                        var url = "http://api.fanyi.baidu.com/api/trans/vip/translate";
+                        var body = "q=" + HttpUtility.UrlEncode(q)
                             + "&from=" + from
                             + "&to=" + to
                             + "&appid=" + appid_1
@@ -1123,19 +1126,33 @@ namespace JianYingSRT
 
                         HttpWebRequest request1 = (HttpWebRequest)WebRequest.Create(url);
 
-                        // The query travels in the URL, so each batch must also fit within the URL
-                        // length the service accepts once encoded.
-                        request1.Method = "GET";
-                        request1.ContentType = "text/html;charset=UTF-8";
+                        // The query travels in a form body, since a batch URL-encoded into the URL
+                        // would be too long for the service.
+                        request1.Method = "POST";
+                        request1.ContentType = "application/x-www-form-urlencoded";
                         request1.UserAgent = null;
-                        // The timeout is 6000 ms. A timeout or HTTP error throws out of this
-                        // method, and the project file is then left unwritten.
+                        // The timeout is 6000 ms. A timeout or HTTP error stops with a message,
+                        // and the project file is then left unwritten.
                         request1.Timeout = 6000;
-                        Stream myResponseStream1 = request1.GetResponse().GetResponseStream();
-                        StreamReader myStreamReader1 = new StreamReader(myResponseStream1, Encoding.GetEncoding("utf-8"));
-                        string strTemp_123 = myStreamReader1.ReadToEnd();
-                        myStreamReader1.Close();
-                        myResponseStream1.Close();
+                        string strTemp_123;
+                        try
+                        {
+                            byte[] bodyBytes = Encoding.UTF8.GetBytes(body);
+                            using (Stream requestStream1 = request1.GetRequestStream())
+                            {
+                                requestStream1.Write(bodyBytes, 0, bodyBytes.Length);
+                            }
+                            Stream myResponseStream1 = request1.GetResponse().GetResponseStream();
+                            StreamReader myStreamReader1 = new StreamReader(myResponseStream1, Encoding.GetEncoding("utf-8"));
+                            strTemp_123 = myStreamReader1.ReadToEnd();
+                            myStreamReader1.Close();
+                            myResponseStream1.Close();
+                        }
+                        catch (WebException ex)
+                        {
+                            System.Windows.MessageBox.Show("翻译请求失败！！\r\n\r\n" + ex.Message, "警告");
+                            return;
+                        }
 
                         zzzs.Add(strTemp_123);
                         num_1++;
@@ -1151,6 +1168,12 @@ namespace JianYingSRT
                         // across batches. Each returned entry therefore lands on the text material
                         // at the same overall position.
                         Translation[] tt_123 = JsonConvert.DeserializeObject<TranslationResult>(zzzs[xh1]).Trans_result;
+                        // An error reply carries no results; the project file is then left unwritten.
+                        if (tt_123 == null)
+                        {
+                            System.Windows.MessageBox.Show("翻译失败！！\r\n\r\n" + zzzs[xh1], "警告");
+                            return;
+                        }
 
                         for (int i = 0; i < tt_123.Length; i++)
                         {
