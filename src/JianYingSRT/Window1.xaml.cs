@@ -31,7 +31,7 @@ namespace JianYingSRT
         /// about eleven seconds after start.
         /// </summary>
         private int timeDJS = 10;
-        private object objF;
+        private object dicSort;
         //初始状态为false，等第一个内容渲染完毕后赋值
         private bool isReady = false;
         /// <summary>
@@ -51,11 +51,11 @@ namespace JianYingSRT
 
             }
         }
-        public Window1(object dicSortA)
+        public Window1(object dicSort)
         {
            
             this.InitializeComponent();
-            this.objF = dicSortA;
+            this.dicSort = dicSort;
             try
             {
                 this.mainGrid.MouseLeftButtonDown += (o, e) => { this.DragMove(); };
@@ -67,9 +67,7 @@ namespace JianYingSRT
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            List<int> list = new List<int>();
-            list = selectUid;
-            MyEvent(list);
+            MyEvent(selectUid);
             Close();            
         }
         private void Window_Closing(object sender, CancelEventArgs e)
@@ -113,7 +111,7 @@ namespace JianYingSRT
             {
                 // BeginInvoke receives timeDJS by value, so the decrement right after does not
                 // change the shown number.
-                BT01.Dispatcher.BeginInvoke(new ShowRunZTDelegate(testa), timeDJS);
+                BT01.Dispatcher.BeginInvoke(new ShowRunZTDelegate(ShowRunZT), timeDJS);
                 timeDJS--;
             }
             else
@@ -144,7 +142,7 @@ namespace JianYingSRT
             }
         }
         private delegate void ShowRunZTDelegate(int djs);
-        private void testa(int djs = 10)
+        private void ShowRunZT(int djs = 10)
         {
             BT01.Content = " 确  定" + string.Format("（ {0} ）", djs.ToString());
         }
@@ -152,16 +150,16 @@ namespace JianYingSRT
         {
             // Only an ordered sequence of string-to-int pairs is shown; any other object leaves
             // the list empty.
-            var TreeCategoryDrs = objF as System.Linq.IOrderedEnumerable<System.Collections.Generic.KeyValuePair<string, int>>;
-            int ii = 0;
-            if (TreeCategoryDrs != null)
+            var tracks = dicSort as IOrderedEnumerable<KeyValuePair<string, int>>;
+            int num = 0;
+            if (tracks != null)
             {
-                foreach (var item in TreeCategoryDrs)
+                foreach (var item in tracks)
                 {
                     // Row index becomes Num, the key becomes the shown text, and Score is the
                     // value minus one, e.g. 5 shows 4.
-                    this.ListView01.Items.Add(new StudentInfo(ii, "轨道" + ii.ToString(), item.Value - 1, item.Key));
-                    ii++;
+                    this.ListView01.Items.Add(new StudentInfo(num, "轨道" + num.ToString(), item.Value - 1, item.Key));
+                    num++;
                 }
             }
             
@@ -170,13 +168,10 @@ namespace JianYingSRT
 
         private void ListView01_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            StudentInfo infox = (this.ListView01.SelectedItem as StudentInfo);
+            StudentInfo infox = this.ListView01.SelectedItem as StudentInfo;
             if (infox != null)
             {
-                if (infox != null)
-                {
-                    tebox01.Text = infox.iFot;
-                }
+                tebox01.Text = infox.iFot;
             }
             // Any selection by the user stops auto-confirm for good; nothing restarts the timer.
             if (isReady)
@@ -191,9 +186,9 @@ namespace JianYingSRT
 
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
-            CheckBox tBox1 = sender as CheckBox;
-            int uid = Convert.ToInt32(tBox1.Tag.ToString());
-            if (tBox1.IsChecked == true)
+            CheckBox checkBox = sender as CheckBox;
+            int uid = Convert.ToInt32(checkBox.Tag.ToString());
+            if (checkBox.IsChecked == true)
             {
                 selectUid.Add(uid);
             }
