@@ -202,9 +202,8 @@ namespace JianYingSRT
 
                         LCon.Items.Add(jyProjectSub);
                     }
-                    catch (Exception ex1)
+                    catch
                     {
-                        var d1 = ex1.ToString();
                     }
                 }
 
@@ -238,9 +237,8 @@ namespace JianYingSRT
                 return;
             }
             JyProjectSub selectedItem = LCon.SelectedItem as JyProjectSub;
-            if (selectedItem != null && selectedItem!=null)
+            if (selectedItem != null)
             {
-                string str1 = selectedItem.draft_json_file;
                 // Only a details window that is already open is replaced. The new one keeps the
                 // old window's position.
                 if (window3 != null)
@@ -250,7 +248,7 @@ namespace JianYingSRT
                     double left = window3.Left;
 
                     window3.Close();
-                    window3 = new Window3(str1);
+                    window3 = new Window3(selectedItem.draft_json_file);
                     window3.Title = "详细 - " + selectedItem.draft_name;
                     window3.WindowStartupLocation = WindowStartupLocation.Manual;
                     window3.Top = top;
@@ -277,7 +275,7 @@ namespace JianYingSRT
             strings.Add("Func");
 
             JyProjectSub selectedItem = LCon.SelectedItem as JyProjectSub;
-            if (selectedItem != null && selectedItem != null)
+            if (selectedItem != null)
             {
                 strings.Add(selectedItem.draft_json_file);
             }
@@ -296,7 +294,7 @@ namespace JianYingSRT
             {
                 selectedItem = LCon.SelectedItem as JyProjectSub;
             }));
-            if (selectedItem != null && selectedItem != null)
+            if (selectedItem != null)
             {
                 Process.Start(selectedItem.draft_fold_path);
             }
@@ -341,16 +339,16 @@ namespace JianYingSRT
 
         private void detPJ_Click(object sender, RoutedEventArgs e)
         {
-            var Litem = LCon.SelectedItem as JyProjectSub;
-            if (Litem != null && Litem != null)
+            var selectedItem = LCon.SelectedItem as JyProjectSub;
+            if (selectedItem != null)
             {
                 // The first opening places the details window just to the right of this window.
                 // Afterwards the existing window is shown again without changing project.
                 if (window3 == null)
                 {
-                    window3 = new Window3(Litem.draft_json_file);
+                    window3 = new Window3(selectedItem.draft_json_file);
 
-                    window3.Title = "详细 - " + Litem.draft_name;
+                    window3.Title = "详细 - " + selectedItem.draft_name;
                     window3.WindowStartupLocation = WindowStartupLocation.Manual;
 
                     window3.Top = this.Top;
@@ -391,7 +389,7 @@ namespace JianYingSRT
                 {
                     selectedItem = LCon.SelectedItem as JyProjectSub;
                 }));
-                if (selectedItem != null && selectedItem != null)
+                if (selectedItem != null)
                 {
                     string jsonFile = selectedItem.draft_json_file;
                     string jsonInfo = null;
@@ -832,7 +830,7 @@ namespace JianYingSRT
             {
                 selectedItem = LCon.SelectedItem as JyProjectSub;
             }));
-            if (selectedItem != null && selectedItem != null)
+            if (selectedItem != null)
             {
                 draft_name = selectedItem.draft_name;
                 string jsonFile = selectedItem.draft_json_file;
@@ -996,7 +994,7 @@ namespace JianYingSRT
             {
                 selectedItem = LCon.SelectedItem as JyProjectSub;
             }));
-            if (selectedItem != null && selectedItem != null)
+            if (selectedItem != null)
             {
                 string jsonFile = selectedItem.draft_json_file;
                 string jsonInfo = File.ReadAllText(jsonFile);
@@ -1268,8 +1266,7 @@ namespace JianYingSRT
             byte[] bytes = Encoding.UTF8.GetBytes(str);
             byte[] array = md5.ComputeHash(bytes);
             StringBuilder stringBuilder = new StringBuilder();
-            byte[] array2 = array;
-            foreach (byte b in array2)
+            foreach (byte b in array)
             {
                 stringBuilder.Append(b.ToString("x2"));
             }
@@ -1284,8 +1281,7 @@ namespace JianYingSRT
         /// </summary>
         public static int CalStringLength(string str)
         {
-            Encoding Unicode = Encoding.Default;
-            return Unicode.GetByteCount(str);
+            return Encoding.Default.GetByteCount(str);
         }
         #endregion
     }
