@@ -15,7 +15,7 @@ namespace JianYingSRT
     public class JyCusZiMuTrackSegment
     {
         public bool cartoon { get; set; }
-        public JyCusZiMuTrackSegmentA clip { get; set; }
+        public JyCusZiMuTrackSegmentClip clip { get; set; }
         public bool enable_adjust { get; set; }
         public bool enable_lut { get; set; }
         public string[] extra_material_ids { get; set; }
@@ -29,9 +29,9 @@ namespace JianYingSRT
         public string material_id { get; set; }
         public int render_index { get; set; }
         public bool reverse { get; set; }
-        public JyCusZiMuTrackSegmentB source_timerange { get; set; }
+        public JyCusZiMuTrackSegmentTimerange source_timerange { get; set; }
         public int speed { get; set; }
-        public JyCusZiMuTrackSegmentB target_timerange { get; set; }
+        public JyCusZiMuTrackSegmentTimerange target_timerange { get; set; }
         public bool visible { get; set; }
         public int volume { get; set; }
     }
@@ -39,28 +39,28 @@ namespace JianYingSRT
     /// <summary>
     /// A segment's clip.
     /// </summary>
-    public class JyCusZiMuTrackSegmentA
+    public class JyCusZiMuTrackSegmentClip
     {
         public float alpha { get; set; }
-        public JyCusZiMuTrackSegmentAA flip { get; set; }
+        public JyCusZiMuTrackSegmentFlip flip { get; set; }
         public float rotation { get; set; }
-        public JyCusZiMuTrackSegmentAB scale { get; set; }
-        public JyCusZiMuTrackSegmentAC transform { get; set; }
+        public JyCusZiMuTrackSegmentScale scale { get; set; }
+        public JyCusZiMuTrackSegmentTransform transform { get; set; }
     }
 
-    public class JyCusZiMuTrackSegmentAA
+    public class JyCusZiMuTrackSegmentFlip
     {
         public bool horizontal { get; set; }
         public bool vertical { get; set; }
     }
 
-    public class JyCusZiMuTrackSegmentAB
+    public class JyCusZiMuTrackSegmentScale
     {
         public double x { get; set; }
         public double y { get; set; }
     }
 
-    public class JyCusZiMuTrackSegmentAC
+    public class JyCusZiMuTrackSegmentTransform
     {
         public double x { get; set; }
         public double y { get; set; }
@@ -69,7 +69,7 @@ namespace JianYingSRT
     /// <summary>
     /// A time range in microseconds.
     /// </summary>
-    public class JyCusZiMuTrackSegmentB
+    public class JyCusZiMuTrackSegmentTimerange
     {
         public long duration { get; set; }
         public long start { get; set; }

@@ -522,33 +522,33 @@ namespace JianYingSRT
 
 
 
-                            JyCusZiMuTrackSegmentA jyCusZiMuTrackSegmentA = new JyCusZiMuTrackSegmentA();
-                            jyCusZiMuTrackSegmentA.alpha = 1;
+                            JyCusZiMuTrackSegmentClip jyCusZiMuTrackSegmentClip = new JyCusZiMuTrackSegmentClip();
+                            jyCusZiMuTrackSegmentClip.alpha = 1;
 
-                            JyCusZiMuTrackSegmentAA jyCusZiMuTrackSegmentAA = new JyCusZiMuTrackSegmentAA();
-                            jyCusZiMuTrackSegmentAA.horizontal = false;
-                            jyCusZiMuTrackSegmentAA.vertical = false;
-                            jyCusZiMuTrackSegmentA.flip = jyCusZiMuTrackSegmentAA;
+                            JyCusZiMuTrackSegmentFlip jyCusZiMuTrackSegmentFlip = new JyCusZiMuTrackSegmentFlip();
+                            jyCusZiMuTrackSegmentFlip.horizontal = false;
+                            jyCusZiMuTrackSegmentFlip.vertical = false;
+                            jyCusZiMuTrackSegmentClip.flip = jyCusZiMuTrackSegmentFlip;
 
-                            jyCusZiMuTrackSegmentA.rotation = 0;
+                            jyCusZiMuTrackSegmentClip.rotation = 0;
 
-                            JyCusZiMuTrackSegmentAB jyCusZiMuTrackSegmentAB = new JyCusZiMuTrackSegmentAB();
-                            jyCusZiMuTrackSegmentAB.x = 1;
-                            jyCusZiMuTrackSegmentAB.y = 1;
-                            jyCusZiMuTrackSegmentA.scale = jyCusZiMuTrackSegmentAB;
+                            JyCusZiMuTrackSegmentScale jyCusZiMuTrackSegmentScale = new JyCusZiMuTrackSegmentScale();
+                            jyCusZiMuTrackSegmentScale.x = 1;
+                            jyCusZiMuTrackSegmentScale.y = 1;
+                            jyCusZiMuTrackSegmentClip.scale = jyCusZiMuTrackSegmentScale;
 
 
-                            JyCusZiMuTrackSegmentAC jyCusZiMuTrackSegmentAC = new JyCusZiMuTrackSegmentAC();
-                            jyCusZiMuTrackSegmentAC.x = 0;
+                            JyCusZiMuTrackSegmentTransform jyCusZiMuTrackSegmentTransform = new JyCusZiMuTrackSegmentTransform();
+                            jyCusZiMuTrackSegmentTransform.x = 0;
                             // The default position is horizontally centred and lowered to y =
                             // -0.75.
-                            jyCusZiMuTrackSegmentAC.y = -0.75;
-                            jyCusZiMuTrackSegmentA.transform = jyCusZiMuTrackSegmentAC;
+                            jyCusZiMuTrackSegmentTransform.y = -0.75;
+                            jyCusZiMuTrackSegmentClip.transform = jyCusZiMuTrackSegmentTransform;
 
 
-                            JyCusZiMuTrackSegmentB jyCusZiMuTrackSegmentB = new JyCusZiMuTrackSegmentB();
-                            jyCusZiMuTrackSegmentB.duration = lduration_temp1;
-                            jyCusZiMuTrackSegmentB.start = lstarttime_temp1;
+                            JyCusZiMuTrackSegmentTimerange jyCusZiMuTrackSegmentTimerange = new JyCusZiMuTrackSegmentTimerange();
+                            jyCusZiMuTrackSegmentTimerange.duration = lduration_temp1;
+                            jyCusZiMuTrackSegmentTimerange.start = lstarttime_temp1;
 
                             JyCusZiMuTrackSegment jyCusZiMuTrackSegment = new JyCusZiMuTrackSegment();
 
@@ -709,25 +709,25 @@ namespace JianYingSRT
                                         // still points at the matching track here.
                                         if (xh3 >= 0)
                                         {
-                                            jyCusZiMuTrackSegmentA.alpha = tracks[xh1]["segments"][xh2]["clip"]["alpha"] != null ? Convert.ToSingle(tracks[xh1]["segments"][xh2]["clip"]["alpha"]) : 1;
+                                            jyCusZiMuTrackSegmentClip.alpha = tracks[xh1]["segments"][xh2]["clip"]["alpha"] != null ? Convert.ToSingle(tracks[xh1]["segments"][xh2]["clip"]["alpha"]) : 1;
 
-                                            jyCusZiMuTrackSegmentAA = new JyCusZiMuTrackSegmentAA();
-                                            jyCusZiMuTrackSegmentAA.horizontal = tracks[xh1]["segments"][xh2]["clip"]["flip"]["horizontal"] != null ? Convert.ToBoolean(tracks[xh1]["segments"][xh2]["clip"]["flip"]["horizontal"]) : false;
-                                            jyCusZiMuTrackSegmentAA.vertical = tracks[xh1]["segments"][xh2]["clip"]["flip"]["vertical"] != null ? Convert.ToBoolean(tracks[xh1]["segments"][xh2]["clip"]["flip"]["vertical"]) : false;
-                                            jyCusZiMuTrackSegmentA.flip = jyCusZiMuTrackSegmentAA;
+                                            jyCusZiMuTrackSegmentFlip = new JyCusZiMuTrackSegmentFlip();
+                                            jyCusZiMuTrackSegmentFlip.horizontal = tracks[xh1]["segments"][xh2]["clip"]["flip"]["horizontal"] != null ? Convert.ToBoolean(tracks[xh1]["segments"][xh2]["clip"]["flip"]["horizontal"]) : false;
+                                            jyCusZiMuTrackSegmentFlip.vertical = tracks[xh1]["segments"][xh2]["clip"]["flip"]["vertical"] != null ? Convert.ToBoolean(tracks[xh1]["segments"][xh2]["clip"]["flip"]["vertical"]) : false;
+                                            jyCusZiMuTrackSegmentClip.flip = jyCusZiMuTrackSegmentFlip;
 
-                                            jyCusZiMuTrackSegmentA.rotation = tracks[xh1]["segments"][xh2]["clip"]["rotation"] != null ? Convert.ToSingle(tracks[xh1]["segments"][xh2]["clip"]["rotation"]) : 0;
+                                            jyCusZiMuTrackSegmentClip.rotation = tracks[xh1]["segments"][xh2]["clip"]["rotation"] != null ? Convert.ToSingle(tracks[xh1]["segments"][xh2]["clip"]["rotation"]) : 0;
 
-                                            jyCusZiMuTrackSegmentAB = new JyCusZiMuTrackSegmentAB();
-                                            jyCusZiMuTrackSegmentAB.x = tracks[xh1]["segments"][xh2]["clip"]["scale"]["x"] != null ? Convert.ToDouble(tracks[xh1]["segments"][xh2]["clip"]["scale"]["x"]) : 1;
-                                            jyCusZiMuTrackSegmentAB.y = tracks[xh1]["segments"][xh2]["clip"]["scale"]["y"] != null ? Convert.ToDouble(tracks[xh1]["segments"][xh2]["clip"]["scale"]["y"]) : 1;
-                                            jyCusZiMuTrackSegmentA.scale = jyCusZiMuTrackSegmentAB;
+                                            jyCusZiMuTrackSegmentScale = new JyCusZiMuTrackSegmentScale();
+                                            jyCusZiMuTrackSegmentScale.x = tracks[xh1]["segments"][xh2]["clip"]["scale"]["x"] != null ? Convert.ToDouble(tracks[xh1]["segments"][xh2]["clip"]["scale"]["x"]) : 1;
+                                            jyCusZiMuTrackSegmentScale.y = tracks[xh1]["segments"][xh2]["clip"]["scale"]["y"] != null ? Convert.ToDouble(tracks[xh1]["segments"][xh2]["clip"]["scale"]["y"]) : 1;
+                                            jyCusZiMuTrackSegmentClip.scale = jyCusZiMuTrackSegmentScale;
 
 
-                                            jyCusZiMuTrackSegmentAC = new JyCusZiMuTrackSegmentAC();
-                                            jyCusZiMuTrackSegmentAC.x = tracks[xh1]["segments"][xh2]["clip"]["transform"]["x"] != null ? Convert.ToDouble(tracks[xh1]["segments"][xh2]["clip"]["transform"]["x"]) : 0;
-                                            jyCusZiMuTrackSegmentAC.y = tracks[xh1]["segments"][xh2]["clip"]["transform"]["y"] != null ? Convert.ToDouble(tracks[xh1]["segments"][xh2]["clip"]["transform"]["y"]) : -0.75;
-                                            jyCusZiMuTrackSegmentA.transform = jyCusZiMuTrackSegmentAC;
+                                            jyCusZiMuTrackSegmentTransform = new JyCusZiMuTrackSegmentTransform();
+                                            jyCusZiMuTrackSegmentTransform.x = tracks[xh1]["segments"][xh2]["clip"]["transform"]["x"] != null ? Convert.ToDouble(tracks[xh1]["segments"][xh2]["clip"]["transform"]["x"]) : 0;
+                                            jyCusZiMuTrackSegmentTransform.y = tracks[xh1]["segments"][xh2]["clip"]["transform"]["y"] != null ? Convert.ToDouble(tracks[xh1]["segments"][xh2]["clip"]["transform"]["y"]) : -0.75;
+                                            jyCusZiMuTrackSegmentClip.transform = jyCusZiMuTrackSegmentTransform;
 
 
 
@@ -741,7 +741,7 @@ namespace JianYingSRT
 
 
                             jyCusZiMuTrackSegment.cartoon = false;
-                            jyCusZiMuTrackSegment.clip = jyCusZiMuTrackSegmentA;
+                            jyCusZiMuTrackSegment.clip = jyCusZiMuTrackSegmentClip;
                             jyCusZiMuTrackSegment.enable_adjust = true;
                             jyCusZiMuTrackSegment.enable_lut = true;
                             // The segment references the animation material added above by id. The
@@ -767,7 +767,7 @@ namespace JianYingSRT
                             jyCusZiMuTrackSegment.source_timerange = null;
                             jyCusZiMuTrackSegment.speed = 1;
 
-                            jyCusZiMuTrackSegment.target_timerange = jyCusZiMuTrackSegmentB;
+                            jyCusZiMuTrackSegment.target_timerange = jyCusZiMuTrackSegmentTimerange;
                             jyCusZiMuTrackSegment.visible = true;
                             jyCusZiMuTrackSegment.volume = 1;
                             jyCusZiMuTrackSegments.Add(jyCusZiMuTrackSegment);
