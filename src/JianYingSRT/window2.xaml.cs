@@ -491,34 +491,34 @@ namespace JianYingSRT
                             // The three ids hash the cue number and text with the current
                             // millisecond. Using different prefixes keeps the segment id, the text
                             // material id and the animation id apart for the same cue.
-                            string newmaterialsId = CommonHelper.GetMD5String("cyveren.example" + mc.Groups[1].Value + mc.Groups[4].Value + GetTimeStamp().ToString()).ToUpper().Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
-                            string newid = CommonHelper.GetMD5String(mc.Groups[1].Value + mc.Groups[4].Value + GetTimeStamp().ToString()).ToUpper().Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
+                            string segmentId = CommonHelper.GetMD5String("cyveren.example" + mc.Groups[1].Value + mc.Groups[4].Value + GetTimeStamp().ToString()).ToUpper().Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
+                            string textMaterialId = CommonHelper.GetMD5String(mc.Groups[1].Value + mc.Groups[4].Value + GetTimeStamp().ToString()).ToUpper().Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
 
 
-                            string newmaterialsId1 = CommonHelper.GetMD5String("https://cyveren.example/" + mc.Groups[1].Value + mc.Groups[4].Value + GetTimeStamp().ToString()).ToUpper().Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
+                            string animationId = CommonHelper.GetMD5String("https://cyveren.example/" + mc.Groups[1].Value + mc.Groups[4].Value + GetTimeStamp().ToString()).ToUpper().Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
 
 
-                            var starttime_temp1 = mc.Groups[2].Value.Trim();
-                            long lstarttime_temp1_HH = long.Parse(starttime_temp1.Substring(0, 2));
-                            long lstarttime_temp1_mm = long.Parse(starttime_temp1.Substring(3, 2));
-                            long lstarttime_temp1_ss = long.Parse(starttime_temp1.Substring(6, 2));
-                            long lstarttime_temp1_ms = long.Parse(starttime_temp1.Substring(9));
+                            var startText = mc.Groups[2].Value.Trim();
+                            long startHours = long.Parse(startText.Substring(0, 2));
+                            long startMinutes = long.Parse(startText.Substring(3, 2));
+                            long startSeconds = long.Parse(startText.Substring(6, 2));
+                            long startMilliseconds = long.Parse(startText.Substring(9));
                             // SRT timestamps are turned into microseconds. For example,
                             // 00:01:02,500 becomes ((0*3600 + 1*60 + 2)*1000 + 500)*1000 =
                             // 62,500,000. The fixed substring offsets rely on the HH:mm:ss,fff
                             // shape the regex enforces.
-                            long lstarttime_temp1 = ((lstarttime_temp1_HH * 3600 + lstarttime_temp1_mm * 60 + lstarttime_temp1_ss) * 1000 + lstarttime_temp1_ms) * 1000;
+                            long lStartTime = ((startHours * 3600 + startMinutes * 60 + startSeconds) * 1000 + startMilliseconds) * 1000;
 
-                            var starttime_temp2 = mc.Groups[3].Value.Trim();
-                            long lstarttime_temp2_HH = long.Parse(starttime_temp2.Substring(0, 2));
-                            long lstarttime_temp2_mm = long.Parse(starttime_temp2.Substring(3, 2));
-                            long lstarttime_temp2_ss = long.Parse(starttime_temp2.Substring(6, 2));
-                            long lstarttime_temp2_ms = long.Parse(starttime_temp2.Substring(9));
-                            long lstarttime_temp2 = ((lstarttime_temp2_HH * 3600 + lstarttime_temp2_mm * 60 + lstarttime_temp2_ss) * 1000 + lstarttime_temp2_ms) * 1000;
+                            var endText = mc.Groups[3].Value.Trim();
+                            long endHours = long.Parse(endText.Substring(0, 2));
+                            long endMinutes = long.Parse(endText.Substring(3, 2));
+                            long endSeconds = long.Parse(endText.Substring(6, 2));
+                            long endMilliseconds = long.Parse(endText.Substring(9));
+                            long lEndTime = ((endHours * 3600 + endMinutes * 60 + endSeconds) * 1000 + endMilliseconds) * 1000;
 
                             // Duration is end minus start in microseconds. It comes out negative
                             // if a cue's end time is before its start.
-                            long lduration_temp1 = lstarttime_temp2 - lstarttime_temp1;
+                            long lDuration = lEndTime - lStartTime;
 
 
 
@@ -547,15 +547,15 @@ namespace JianYingSRT
 
 
                             JyCusZiMuTrackSegmentTimerange jyCusZiMuTrackSegmentTimerange = new JyCusZiMuTrackSegmentTimerange();
-                            jyCusZiMuTrackSegmentTimerange.duration = lduration_temp1;
-                            jyCusZiMuTrackSegmentTimerange.start = lstarttime_temp1;
+                            jyCusZiMuTrackSegmentTimerange.duration = lDuration;
+                            jyCusZiMuTrackSegmentTimerange.start = lStartTime;
 
                             JyCusZiMuTrackSegment jyCusZiMuTrackSegment = new JyCusZiMuTrackSegment();
 
                             {
                                 JyCusZiMuAnimations jyCusZiMuAnimations = new JyCusZiMuAnimations();
                                 jyCusZiMuAnimations.animations = new string[] { };
-                                jyCusZiMuAnimations.id = newmaterialsId1;
+                                jyCusZiMuAnimations.id = animationId;
                                 jyCusZiMuAnimations.type = "sticker_animation";
 
                                 JOmaterialAnis.Add(JToken.FromObject(jyCusZiMuAnimations));
@@ -581,7 +581,7 @@ namespace JianYingSRT
                                 jyCusZiMuText.font_title = "系统";
                                 jyCusZiMuText.font_url = "";
                                 jyCusZiMuText.has_shadow = false;
-                                jyCusZiMuText.id = newid;
+                                jyCusZiMuText.id = textMaterialId;
                                 jyCusZiMuText.initial_scale = 1;
                                 jyCusZiMuText.italic_degree = 0;
                                 jyCusZiMuText.ktv_color = "";
@@ -746,10 +746,10 @@ namespace JianYingSRT
                             jyCusZiMuTrackSegment.enable_lut = true;
                             // The segment references the animation material added above by id. The
                             // two lists must hold that same id.
-                            jyCusZiMuTrackSegment.extra_material_ids = new string[] { newmaterialsId1 };
-                            jyCusZiMuTrackSegment.extra_material_refs = new string[] { newmaterialsId1 };
+                            jyCusZiMuTrackSegment.extra_material_ids = new string[] { animationId };
+                            jyCusZiMuTrackSegment.extra_material_refs = new string[] { animationId };
                             jyCusZiMuTrackSegment.group_id = "";
-                            jyCusZiMuTrackSegment.id = newmaterialsId;
+                            jyCusZiMuTrackSegment.id = segmentId;
                             jyCusZiMuTrackSegment.intensifies_audio = false;
 
                             jyCusZiMuTrackSegment.is_tone_modify = false;
@@ -758,7 +758,7 @@ namespace JianYingSRT
                             jyCusZiMuTrackSegment.keyframe_refs = null;
                             jyCusZiMuTrackSegment.last_nonzero_volume = 1;
                             // This links the segment to the text material created for this cue.
-                            jyCusZiMuTrackSegment.material_id = newid;
+                            jyCusZiMuTrackSegment.material_id = textMaterialId;
                             // render_index is the cue number plus a fixed offset, so segments keep
                             // the SRT order. Convert.ToInt32 throws on a cue number outside the
                             // int range.
