@@ -1042,7 +1042,7 @@ namespace JianYingSRT
                     return;
                 }
 
-                string context_2 = "";
+                string batch = "";
 
                 var jts1 = jsonToken["materials"]["texts"];
 
@@ -1050,8 +1050,8 @@ namespace JianYingSRT
                 if (jts1 != null)
                 {
 
-                    //yyyy : 存储格式化后的字符串。
-                    List<string> yyyys = new List<string>();
+                    //batches : 存储格式化后的字符串。
+                    List<string> batches = new List<string>();
 
                     //循环变量。
                     var num_1 = 0;
@@ -1061,7 +1061,7 @@ namespace JianYingSRT
                         // Only the first line of each content is sent. Anything after the first
                         // line break is dropped, which keeps the one-line-per-material mapping
                         // intact.
-                        var d1 = Regex.Replace(jToken1["content"].ToString(), @"\r?\n.*?$", "", RegexOptions.Singleline);
+                        var line = Regex.Replace(jToken1["content"].ToString(), @"\r?\n.*?$", "", RegexOptions.Singleline);
 
 
                         // Lines are packed into batches whose size stays under 6000 bytes, as
@@ -1070,27 +1070,27 @@ namespace JianYingSRT
                         // returns one entry per line and the entries map back to materials by
                         // order. A single line of 6000 bytes or more still forms a batch of its
                         // own, after an empty batch holding the text gathered so far.
-                        if (CalStringLength(context_2 + d1 + "\n") < 6000)
+                        if (CalStringLength(batch + line + "\n") < 6000)
                         {
-                            context_2 = context_2 + d1 + "\n";
+                            batch = batch + line + "\n";
                         }
                         else
                         {
-                            yyyys.Add(context_2);
-                            context_2 = "";
+                            batches.Add(batch);
+                            batch = "";
                             num_1 = num_1 + 1;
-                            context_2 = context_2 + d1 + "\n";
+                            batch = batch + line + "\n";
                         }
                     }
                     // The last batch is always added, even when it is empty.
-                    yyyys.Add(context_2);
+                    batches.Add(batch);
 
 
-                    //zzz : 这轮循环的目的就是存储响应Http请求，请求JSON格式字符串转存的对象。
-                    List<string> zzzs = new List<string>();
+                    //responses : 这轮循环的目的就是存储响应Http请求，请求JSON格式字符串转存的对象。
+                    List<string> responses = new List<string>();
 
                     num_1 = 0;
-                    foreach (var d1 in yyyys)
+                    foreach (var q in batches)
                     {
                         if (num_1 > 0)
                         {
@@ -1099,28 +1099,23 @@ namespace JianYingSRT
                             Thread.Sleep(999);
                         }
 
-                        string q = d1;
-                        string from = srcLang;
-                        string to = dstLang;
-                        string appid_1 = appid;
                         // A new Random instance is made for each request. The salt is a number
                         // from 0 to 99999.
-                        string salt_1 = (new Random().Next(100000)).ToString();
-                        string key = appSecertKey;
+                        string salt = (new Random().Next(100000)).ToString();
 
 
                         // The sign is the lowercase MD5 hex of appid, the raw query, the salt and
                         // the key, joined in that order. The query goes into the sign unencoded,
                         // but it is URL-encoded in the request itself.
-                        string sign_1 = EncryptString(appid_1 + q + salt_1 + key);
+                        string sign = EncryptString(appid + q + salt + appSecertKey);
 
                         var url = "http://api.fanyi.baidu.com/api/trans/vip/translate";
                         var body = "q=" + HttpUtility.UrlEncode(q)
-                            + "&from=" + from
-                            + "&to=" + to
-                            + "&appid=" + appid_1
-                            + "&salt=" + salt_1
-                            + "&sign=" + sign_1;
+                            + "&from=" + srcLang
+                            + "&to=" + dstLang
+                            + "&appid=" + appid
+                            + "&salt=" + salt
+                            + "&sign=" + sign;
 
                         HttpWebRequest request1 = (HttpWebRequest)WebRequest.Create(url);
 
@@ -1132,7 +1127,7 @@ namespace JianYingSRT
                         // The timeout is 6000 ms. A timeout or HTTP error stops with a message,
                         // and the project file is then left unwritten.
                         request1.Timeout = 6000;
-                        string strTemp_123;
+                        string responseText;
                         try
                         {
                             byte[] bodyBytes = Encoding.UTF8.GetBytes(body);
@@ -1142,7 +1137,7 @@ namespace JianYingSRT
                             }
                             Stream myResponseStream1 = request1.GetResponse().GetResponseStream();
                             StreamReader myStreamReader1 = new StreamReader(myResponseStream1, Encoding.GetEncoding("utf-8"));
-                            strTemp_123 = myStreamReader1.ReadToEnd();
+                            responseText = myStreamReader1.ReadToEnd();
                             myStreamReader1.Close();
                             myResponseStream1.Close();
                         }
@@ -1152,30 +1147,30 @@ namespace JianYingSRT
                             return;
                         }
 
-                        zzzs.Add(strTemp_123);
+                        responses.Add(responseText);
                         num_1++;
                     }
 
                     int xh1 = 0;
                     int lstZimuXh = 0;
                     int lstZimuCount = jts1.Count();
-                    foreach (var xc in zzzs)
+                    foreach (var response in responses)
                     {
                         // Responses are read back in the order they were sent. xh1 tracks the
                         // batch index in step with the foreach, and lstZimuXh keeps counting
                         // across batches. Each returned entry therefore lands on the text material
                         // at the same overall position.
-                        Translation[] tt_123 = JsonConvert.DeserializeObject<TranslationResult>(zzzs[xh1]).Trans_result;
+                        Translation[] translations = JsonConvert.DeserializeObject<TranslationResult>(response).Trans_result;
                         // An error reply carries no results; the project file is then left unwritten.
-                        if (tt_123 == null)
+                        if (translations == null)
                         {
-                            System.Windows.MessageBox.Show("翻译失败！！\r\n\r\n" + zzzs[xh1], "警告");
+                            System.Windows.MessageBox.Show("翻译失败！！\r\n\r\n" + response, "警告");
                             return;
                         }
 
-                        for (int i = 0; i < tt_123.Length; i++)
+                        for (int i = 0; i < translations.Length; i++)
                         {
-                            Translation item = tt_123[i];
+                            Translation item = translations[i];
 
 
                             // Results beyond the number of text materials are skipped. The loop
